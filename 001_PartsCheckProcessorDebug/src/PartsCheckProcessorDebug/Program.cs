@@ -4,6 +4,7 @@ namespace PartsCheckProcessorDebug
     {
         static void Main(string[] args)
         {
+            PartsCheckProcessLibrary.Tools.Config.read();
             PartsCheckProcessLibrary.PartsCheckProcessorMain p = new PartsCheckProcessLibrary.PartsCheckProcessorMain();
             p.processSingle();
         }
