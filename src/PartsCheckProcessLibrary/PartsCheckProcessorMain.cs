@@ -15,7 +15,6 @@ namespace PartsCheckProcessLibrary
             Array.Sort(requests, StringComparer.Ordinal);
             string name = Path.GetFileName(requests[0]);
             List<string[]> requestLines = readLines(requests[0]);
-            File.Delete(requests[0]);
 
             Dictionary<string, int> stock = new Dictionary<string, int>();
             foreach (string[] part in readLines(Tools.Config.PartsFile))
@@ -24,14 +23,20 @@ namespace PartsCheckProcessLibrary
             List<string> results = new List<string>();
             foreach (string[] request in requestLines)
             {
-                int quantity = int.Parse(request[1]);
+                int quantity;
                 int inStock;
+                if (request.Length < 2 || !int.TryParse(request[1], out quantity))
+                {
+                    results.Add(string.Join(",", request) + ",INVALID");
+                    continue;
+                }
                 string state = !stock.TryGetValue(request[0], out inStock) ? "UNKNOWN" : inStock >= quantity ? "OK" : "SHORT";
                 results.Add(request[0] + "," + quantity + "," + state);
             }
 
             Directory.CreateDirectory(Tools.Config.ResultFolder);
             File.WriteAllLines(Path.Combine(Tools.Config.ResultFolder, name), results);
+            File.Delete(requests[0]);
             Tools.Debug.writeLine("Checked " + name, Tools.ErrorLevel.Major);
         }
 

@@ -31,27 +31,29 @@ namespace PartsCheckProcessor.Tests
         public void processSingleChecksOneRequestThenNothing()
         {
             string folder = useFolder();
-            File.WriteAllLines(Path.Combine(folder, "requests", "r1.txt"), new[] { "A1,3", "B2,2", "", "C3,1" });
+            File.WriteAllLines(Path.Combine(folder, "requests", "r1.txt"), new[] { "A1,3", "B2,2", "", "C3,1", "D4,x", "E5" });
 
             new PartsCheckProcessorMain().processSingle();
             new PartsCheckProcessorMain().processSingle();
 
-            Assert.Equal(new[] { "A1,3,OK", "B2,2,SHORT", "C3,1,UNKNOWN" }, File.ReadAllLines(Path.Combine(folder, "results", "r1.txt")));
+            Assert.Equal(new[] { "A1,3,OK", "B2,2,SHORT", "C3,1,UNKNOWN", "D4,x,INVALID", "E5,INVALID" }, File.ReadAllLines(Path.Combine(folder, "results", "r1.txt")));
             Assert.Empty(Directory.GetFiles(Path.Combine(folder, "requests")));
             Assert.Single(Directory.GetFiles(Path.Combine(folder, "results")));
             Assert.Contains("Major General Checked r1.txt", File.ReadAllText(Tools.Config.LogFile));
         }
 
         [Fact]
-        public void serviceLogsBadRequestAndChecksTheNext()
+        public void serviceLogsMissingPartsAndChecksTheRequestLater()
         {
             TestService service = new TestService();
             string folder = useFolder();
-            File.WriteAllLines(Path.Combine(folder, "requests", "bad.txt"), new[] { "A1,x" });
-            File.WriteAllLines(Path.Combine(folder, "requests", "good.txt"), new[] { "A1,5" });
-            string result = Path.Combine(folder, "results", "good.txt");
+            File.Delete(Tools.Config.PartsFile);
+            File.WriteAllLines(Path.Combine(folder, "requests", "r1.txt"), new[] { "A1,5" });
+            string result = Path.Combine(folder, "results", "r1.txt");
 
             service.start();
+            Thread.Sleep(1000);
+            File.WriteAllLines(Tools.Config.PartsFile, new[] { "A1,5" });
             for (int i = 0; i < 100 && !File.Exists(result); i++)
                 Thread.Sleep(100);
             service.stop();

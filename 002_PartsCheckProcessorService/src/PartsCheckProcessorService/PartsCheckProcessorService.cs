@@ -91,6 +91,7 @@ namespace PartsCheckProcessorService
                 catch (Exception ex)
                 {
                     Tools.Debug.writeLine("PartsCheck Processor Crashed It was handled correctly", Tools.ErrorLevel.AppCrash, PartsCheckProcessLibrary.Tools.ErrorType.General, ex);
+                    Thread.Sleep(2000);
                 }
 
 
