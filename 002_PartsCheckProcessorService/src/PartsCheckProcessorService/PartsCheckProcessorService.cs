@@ -86,13 +86,12 @@ namespace PartsCheckProcessorService
                 {
                     PartsCheckProcessLibrary.PartsCheckProcessorMain processor = new PartsCheckProcessLibrary.PartsCheckProcessorMain();
                     processor.processSingle();
-                    Thread.Sleep(2000);
                 }
                 catch (Exception ex)
                 {
                     Tools.Debug.writeLine("PartsCheck Processor Crashed It was handled correctly", Tools.ErrorLevel.AppCrash, PartsCheckProcessLibrary.Tools.ErrorType.General, ex);
-                    Thread.Sleep(2000);
                 }
+                Thread.Sleep(2000);
 
 
             } while (exit == false);
